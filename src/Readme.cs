@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Editor data asset holding a title, icon and text sections.
+/// </summary>
+public class Readme : ScriptableObject
+{
+	public Texture2D icon;
+	public string title;
+	public Section[] sections;
+	public bool loadedLayout;
+
+	#region Nested type: Section
+	[Serializable]
+	public class Section
+	{
+		public string heading, text, linkText, url;
+	}
+	#endregion
+}
