@@ -60,7 +60,7 @@ namespace UnityEngine.InputSystem
 		public static Mouse current { get; private set; }
 		public InputControl leftButton => this["leftButton"];
 		public InputControl delta => this["delta"];
-		public Mouse() : base("leftButton rightButton delta") => current = this;
+		public Mouse() : base("leftButton delta") => current = this;
 	}
 
 	public class Gamepad : InputDevice
