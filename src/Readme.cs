@@ -11,11 +11,9 @@ public class Readme : ScriptableObject
 	public Section[] sections;
 	public bool loadedLayout;
 
-	#region Nested type: Section
 	[Serializable]
 	public class Section
 	{
 		public string heading, text, linkText, url;
 	}
-	#endregion
 }
