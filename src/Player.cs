@@ -78,9 +78,8 @@ public class Player : MonoBehaviour
 				_moveDirection *= movementSpeed;
 			}
 
-			Vector3 movementVelocity = _moveDirection;
 			// Velocity is overwritten each step, so zero input stops the character at once.
-			_rigidbody.linearVelocity = movementVelocity;
+			_rigidbody.linearVelocity = _moveDirection;
 		}
 	}
 
@@ -88,9 +87,7 @@ public class Player : MonoBehaviour
 	{
 		if (_inputManager.currentActionMap == ActionMap.PlayerController)
 		{
-			Vector3 targetDirection = Vector3.zero;
-
-			targetDirection = _camera.forward * _inputManager.verticalInput;
+			Vector3 targetDirection = _camera.forward * _inputManager.verticalInput;
 			targetDirection += _camera.right * _inputManager.horizontalInput;
 			targetDirection.Normalize();
 			targetDirection.y = 0;
