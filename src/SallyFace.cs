@@ -77,7 +77,7 @@ internal sealed class SallyFace : Player
 	}
 	
 	/// <summary>
-	/// Starts the delay that ends the playing state, presumably called from an animation event.
+	/// Called from the note clip's animation event; starts the delay that ends the playing state.
 	/// </summary>
 	public void WaitAnimationEvent()
 	{
