@@ -37,12 +37,12 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<(Collider, Collider)> touching = new();
 
-		static List<SphereCollider> Colliders() => Engine.Active().SelectMany(o => o.components).OfType<SphereCollider>().ToList();
+		static List<SphereCollider> Colliders() => Engine.Components<SphereCollider>().ToList();
 
 		// One physics step: moves the rigidbodies, then sends the trigger messages to both objects.
 		internal static void Step()
 		{
-			foreach (var body in Engine.Active().Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null))
+			foreach (var body in Engine.Components<Rigidbody>())
 				body.transform.position += body.linearVelocity * Time.deltaTime;
 
 			var colliders = Colliders();
