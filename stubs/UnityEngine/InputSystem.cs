@@ -19,6 +19,9 @@ namespace UnityEngine.InputSystem
 			path = $"<{device.GetType().Name}>/{name}";
 		}
 
+		// A control counts as pressed from half way (0.25 squared).
+		internal static bool Pressed(Vector2 value) => value.sqrMagnitude >= 0.25f;
+
 		// Unity reads input at the start of a frame, so a press counts in the frame that follows it.
 		public bool wasPressedThisFrame => pressedFrame == Time.frameCount;
 		public Vector2 ReadValue() => value;
@@ -28,7 +31,7 @@ namespace UnityEngine.InputSystem
 		{
 			var next = new Vector2(x, y);
 			if (next == value) return;
-			if (value.sqrMagnitude < 0.25f && next.sqrMagnitude >= 0.25f)
+			if (!Pressed(value) && Pressed(next))
 			{
 				pressedFrame = Time.frameCount + 1;
 				if (device is Keyboard keyboard) keyboard.anyKey.pressedFrame = pressedFrame;
@@ -180,7 +183,7 @@ namespace UnityEngine.InputSystem
 			{
 				performed?.Invoke(context);
 			}
-			else if (value.sqrMagnitude >= 0.25f != pressed)
+			else if (InputControl.Pressed(value) != pressed)
 			{
 				pressed = !pressed;
 				if (!pressed) canceled?.Invoke(context);
